@@ -1,0 +1,122 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TimeSystem : MonoBehaviour {
+
+    public Text timer;
+    public Text game_over_time;
+    public float[] required_time;
+    public GameObject[] stars;
+    private float time;
+    private string timeFormat;
+    private bool check;
+    private float total_time;
+    private int medals; //{0 - 2}
+
+    // Use this for initialization
+    void Start () {
+        // Only mode 0 is timed. Otherwise the component is disabled and Update never counts down.
+        if (DataStorage.instance.current_mode == 0)
+        {
+            time = required_time[DataStorage.instance.current_level];
+            check = true;
+        }
+        else
+        {
+            this.enabled = false;
+        }
+
+        total_time = time;
+    }
+	
+	// Update is called once per frame
+	void Update () {
+		if(check)
+        {
+            time -= Time.deltaTime;
+            // Example: 125.4 seconds shows as 02:05.
+            float minutes = (time / 60);
+            int whole_minutes = (int)minutes;
+            float seconds = time % 60;
+            int whole_seconds = (int)seconds;
+            timeFormat = string.Format("{0:00}:{1:00}", whole_minutes, whole_seconds);
+            timer.text = string.Empty + timeFormat;
+
+            // While check stays true this repeats every frame once time runs out, until
+            // TimeStopResume(false) is called.
+            if (time <= 0)
+            {
+                GamePlayInfo.instance.game_manager.RewardedPanel();
+            }
+        }
+	}
+
+    public void TimeStopResume(bool value)
+    {
+        check = value;
+    }
+
+    /// <summary>
+    /// Granted extra time is added to the total budget, so elapsed time is still budget minus
+    /// remaining: 120 + 30 with 10 left gives 140.
+    /// </summary>
+    public void ResetTime(float t)
+    {
+        time = t;
+        check = true;
+        total_time += t;
+    }
+
+    public void GameOverTime()
+    {
+        // This overwrites total_time with elapsed time, so it must run once and before MedalShow.
+        total_time = total_time - time;
+        float min = (total_time / 60);
+        int whole_minutes = (int)min;
+        float sec = total_time % 60;
+        int whole_seconds = (int)sec;
+        timeFormat = string.Format("{0:00}:{1:00}", whole_minutes, whole_seconds);
+        game_over_time.text = string.Empty + timeFormat;
+
+        float best_time = DataStorage.instance.BestTime(DataStorage.instance.current_level);
+
+        // A stored best time of 0 counts as no record yet.
+        if (total_time < best_time || best_time == 0)
+        {
+            DataStorage.instance.BestTime(DataStorage.instance.current_level, total_time);
+        }
+    }
+
+    public void MedalShow()
+    {
+        float time = required_time[DataStorage.instance.current_level];
+        // Running over the required time earns one star; medals 0 to 2 stand for one to three
+        // stars.
+        if (total_time > time)
+        {
+            stars[0].SetActive(true);
+            medals = 0;
+        }
+        else if (this.time * 0.75 > time)
+        {
+            stars[0].SetActive(true);
+            stars[1].SetActive(true);
+            medals = 1;
+        }
+        else
+        {
+            stars[0].SetActive(true);
+            stars[1].SetActive(true);
+            stars[2].SetActive(true);
+            medals = 2;
+        }
+
+        // Update medals
+        int medal = DataStorage.instance.Medals(DataStorage.instance.current_level);
+        // The stored medal count only ever goes up.
+        if (medal < medals)
+        {
+            DataStorage.instance.Medals(DataStorage.instance.current_level, medals);
+        }
+    }
+}
