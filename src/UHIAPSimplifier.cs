@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using _PreLoader;
 
 [RequireComponent(typeof(Button))]
 [AddComponentMenu("UHMobileNative/InApp/InApp Simplifier")]

@@ -1,0 +1,5 @@
+public enum ControlType
+{
+    Device_Control,
+    Keyboard_Control
+}

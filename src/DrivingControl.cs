@@ -1,0 +1,5 @@
+public enum DrivingControl
+{
+    Single_Control,
+    Dual_Control
+}
