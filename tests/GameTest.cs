@@ -26,8 +26,17 @@ public abstract class GameTest
     // Starts the host again, as a new run of the program, and returns what it printed.
     protected string Restart() => Printed(Host.Start);
 
-    // Types the commands and returns what they printed.
-    protected string Enter(params string[] commands) => Printed(() => Array.ForEach(commands, Host.Command));
+    // Types the commands and returns what they printed; the host must take each of them.
+    protected string Enter(params string[] commands)
+    {
+        string printed = Printed(() => Array.ForEach(commands, Host.Command));
+        Assert.DoesNotContain("error:", printed);
+        return printed;
+    }
+
+    // Plays through the menus into level N of the career, with N the saved progress.
+    protected string StartLevel(int level) => Enter("DataStorage.Level " + level, "MainMenu.ControlsHandling Play",
+        "ModeSelection.ControlsHandling Next", "LevelSelection.ControlsHandling Select");
 
     string Printed(Action action)
     {

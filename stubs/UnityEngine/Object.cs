@@ -121,6 +121,7 @@ namespace UnityEngine
         public Transform transform => owner.transform;
         public string tag => owner.tag;
         public T GetComponent<T>() => owner.GetComponent<T>();
+        public override string ToString() => owner.name;
     }
 
     public class Behaviour : Component
