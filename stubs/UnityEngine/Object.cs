@@ -157,10 +157,7 @@ namespace UnityEngine
         public void StartCoroutine(IEnumerator routine) => PlayerLoop.Step(new PlayerLoop.Routine { owner = this, body = routine });
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            PlayerLoop.invokes.Add(new PlayerLoop.Repeat { owner = this, method = method, next = PlayerLoop.time + time, rate = repeatRate });
-        }
+            => PlayerLoop.invokes.Add(new PlayerLoop.Repeat { owner = this, method = methodName, next = PlayerLoop.time + time, rate = repeatRate });
     }
 
     public class Transform : Component

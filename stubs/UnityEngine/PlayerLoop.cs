@@ -34,7 +34,7 @@ namespace UnityEngine
         internal class Repeat
         {
             public MonoBehaviour owner;
-            public MethodInfo method;
+            public string method;
             public double next;
             public float rate;
         }
@@ -117,7 +117,7 @@ namespace UnityEngine
             foreach (Repeat r in invokes.ToArray().Where(r => time >= r.next))
             {
                 r.next += r.rate;
-                r.method.Invoke(r.owner, null);
+                Send(r.owner, r.method);
             }
             DestroyNow();
         }
