@@ -15,21 +15,24 @@ public class DataStorage : MonoBehaviour
     void Awake() 
     {
         Debug.Log("Data Storage");
-        // The duplicate is destroyed, yet execution continues, so instance is still reassigned to
-        // this object below.
+        // A duplicate is destroyed and leaves instance on the persistent object.
         if (instance != null && instance != this)
         {
             Debug.Log("Destroy duplicate instance");
             Destroy(gameObject);
+            return;
         }
         instance = this;
 
         DontDestroyOnLoad(this.gameObject);
 
-        // These run on every Awake, so saved sound and music volumes are reset to 0.5 and vehicle
-        // 0 is marked as 1 each time the store is created.
-        SoundVolume(0.5f);
-        MusicVolume(0.5f);
+        // Sound and music start at 0.5 until saved; vehicle 0 is marked as 1 each time the store is
+        // created.
+        if (!PlayerPrefs.HasKey("Sound"))
+        {
+            SoundVolume(0.5f);
+            MusicVolume(0.5f);
+        }
         VehicleStatus(0, 1);
     }
     // level status

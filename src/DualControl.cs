@@ -185,7 +185,7 @@ public class DualControl : MonoBehaviour
     /// </summary>
     void GearCheck()
     {
-        if (vc.speed > gear_shift_values[gear])
+        if (gear < gear_shift_values.Length - 1 && vc.speed > gear_shift_values[gear])
         {
             gear++;
             GearCommonTask();

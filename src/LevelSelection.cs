@@ -89,7 +89,7 @@ public class LevelSelection : MonoBehaviour
             {
                 level[i].transform.GetComponent<Image>().sprite = unpressed_level[i];
             }
-            level[i].transform.GetChild(1).gameObject.SetActive(false);
+            level[i].transform.GetChild(1).gameObject.SetActive(i < level_range);
         }   
     }
 

@@ -97,7 +97,7 @@ public class TimeSystem : MonoBehaviour {
             stars[0].SetActive(true);
             medals = 0;
         }
-        else if (this.time * 0.75 > time)
+        else if (total_time > time * 0.75)
         {
             stars[0].SetActive(true);
             stars[1].SetActive(true);

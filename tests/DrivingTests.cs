@@ -47,6 +47,9 @@ public class DrivingTests : GameTest
         Enter("wait 10");
         Assert.Equal(15, truck.speed);
         Assert.Equal(3, gear.value);
+        truck.speed = 15.5f;
+        Enter("DualControl.GearCheck");
+        Assert.Equal(3, gear.value);
 
         Enter("DualControl.Brake 1", "wait 3");
         Assert.Equal("race_0", Find<Image>("race").sprite.name);
@@ -136,6 +139,11 @@ public class DrivingTests : GameTest
         Assert.Equal(2, DataStorage.instance.Medals(0));
         Assert.InRange(DataStorage.instance.BestTime(0), 1, 1.1f);
         Enter("MainMenu.ControlsHandling Setting");
-        Assert.Equal(0.5f, Find<Slider>("music_slider").value);
+        Assert.Equal(0.2f, Find<Slider>("music_slider").value);
+        DataStorage storage = DataStorage.instance;
+        new GameObject("copy").AddComponent<DataStorage>();
+        Enter("wait 0.1");
+        Assert.Same(storage, DataStorage.instance);
+        Assert.NotNull(Find("data_storage"));
     }
 }

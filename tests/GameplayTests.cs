@@ -73,7 +73,10 @@ public class GameplayTests : GameTest
         DataStorage.instance.BestTime(0, 30);
         Enter("DataStorage.Level 1", "MainMenu.ControlsHandling Play", "ModeSelection.ControlsHandling Next",
             "LevelSelection.LevelSelect 0", "LevelSelection.ControlsHandling Select");
-        Enter("wait 70", "GameManager.ControlsHandling WatchVideo", "wait 1", "ParkingHandling.OnTriggerStay cab");
+        Enter("wait 50", "ParkingHandling.OnTriggerStay cab");
+        Assert.True(GamePlayInfo.instance.time_manager.stars[1].activeSelf);
+        Assert.False(GamePlayInfo.instance.time_manager.stars[2].activeSelf);
+        Enter("GameManager.ControlsHandling Restart", "wait 70", "GameManager.ControlsHandling WatchVideo", "wait 1", "ParkingHandling.OnTriggerStay cab");
         Assert.NotNull(Find("complete"));
         Assert.True(GamePlayInfo.instance.time_manager.stars[0].activeSelf);
         Assert.False(GamePlayInfo.instance.time_manager.stars[1].activeSelf);

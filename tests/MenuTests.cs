@@ -77,8 +77,11 @@ public class MenuTests : GameTest
     [Fact]
     public void SavedProgressDecidesWhichLevelsPlay()
     {
-        Enter("DataStorage.Level 2", "MainMenu.ControlsHandling Play", "ModeSelection.ControlsHandling Next");
+        Enter("DataStorage.Level 2", "DataStorage.Medals 1 1", "MainMenu.ControlsHandling Play", "ModeSelection.ControlsHandling Next");
         Transform[] level = { null, Find<Transform>("level_1"), Find<Transform>("level_2"), Find<Transform>("level_3"), Find<Transform>("level_4") };
+        Assert.True(level[1].GetChild(1).gameObject.activeSelf);
+        Assert.Equal("yellow_star", level[1].GetChild(1).GetChild(0).GetComponent<Image>().sprite.name);
+        Assert.False(level[2].GetChild(1).gameObject.activeSelf);
         Assert.Equal("level_1", level[1].GetComponent<Image>().sprite.name);
         Assert.Equal("level_pressed_2", level[2].GetComponent<Image>().sprite.name);
         Assert.True(level[3].GetChild(2).gameObject.activeSelf);

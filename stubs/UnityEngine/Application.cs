@@ -76,6 +76,7 @@ namespace UnityEngine
             }
         }
 
+        public static bool HasKey(string key) => keys.ContainsKey(key);
         public static int GetInt(string key) => keys.TryGetValue(key, out string value) ? int.Parse(value) : 0;
         public static float GetFloat(string key) => keys.TryGetValue(key, out string value) ? float.Parse(value, CultureInfo.InvariantCulture) : 0;
         public static void SetInt(string key, int value) => Set(key, value.ToString(CultureInfo.InvariantCulture));
