@@ -59,9 +59,9 @@ public class DataStorage : MonoBehaviour
     }
 
     //sound
-    public void SoundVolume(float temp)
+    public void SoundVolume(float value)
     {
-        PlayerPrefs.SetFloat("Sound", temp);
+        PlayerPrefs.SetFloat("Sound", value);
     }
     public float SoundVolume()
     {
@@ -69,9 +69,9 @@ public class DataStorage : MonoBehaviour
     }
 
     //music
-    public void MusicVolume(float temp)
+    public void MusicVolume(float value)
     {
-        PlayerPrefs.SetFloat("Music", temp);
+        PlayerPrefs.SetFloat("Music", value);
     }
     public float MusicVolume()
     {
@@ -91,8 +91,7 @@ public class DataStorage : MonoBehaviour
     //driving type
     public void DrivingMode(DrivingControl value)
     {
-        int temp = (int)value;
-        PlayerPrefs.SetInt("DrivingMode", temp);
+        PlayerPrefs.SetInt("DrivingMode", (int)value);
         driving_control = value;
     }
     /// <summary>
@@ -100,8 +99,7 @@ public class DataStorage : MonoBehaviour
     /// </summary>
     public DrivingControl DrivingMode()
     {
-        DrivingControl temp = (DrivingControl)PlayerPrefs.GetInt("DrivingMode");
-        return temp;
+        return (DrivingControl)PlayerPrefs.GetInt("DrivingMode");
     }
 
     // cash status

@@ -88,9 +88,8 @@ public class DualControl : MonoBehaviour
             vc.steerInput = steer_wheel.GetClampedValue();
 
             // Converts the bool to 0 or 1 because the controller takes a numeric handbrake input.
-            int temp_handbrake = System.Convert.ToInt32(handbrake);
             vc.brakeInput = brake;
-            vc.handbrakeInput = temp_handbrake;
+            vc.handbrakeInput = System.Convert.ToInt32(handbrake);
 
             if (control_type == ControlType.Device_Control)
             {
@@ -142,8 +141,7 @@ public class DualControl : MonoBehaviour
 
     public void StopInput(bool value)
     {
-        int tempValue = System.Convert.ToInt32(value);
-        Brake(tempValue);
+        Brake(System.Convert.ToInt32(value));
         handbrake = value;
         // Freezes both the cab and the trailer rigidbodies together so they cannot separate while
         // paused.

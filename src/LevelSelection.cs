@@ -44,8 +44,7 @@ public class LevelSelection : MonoBehaviour
 
         // Scrolls the panel so the unlocked level is visible; each level is 275 units apart, e.g.
         // level 2 gives 930-550 = 380.
-        float temp = 930 - (current_level * 275);
-        panel.transform.localPosition = new Vector3(temp, -20, 0);
+        panel.transform.localPosition = new Vector3(930 - (current_level * 275), -20, 0);
 
         audio_source[0].volume = DataStorage.instance.MusicVolume();
         audio_source[1].volume = DataStorage.instance.SoundVolume();

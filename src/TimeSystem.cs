@@ -35,12 +35,8 @@ public class TimeSystem : MonoBehaviour {
         {
             time -= Time.deltaTime;
             // Example: 125.4 seconds shows as 02:05.
-            float minutes = (time / 60);
-            int whole_minutes = (int)minutes;
-            float seconds = time % 60;
-            int whole_seconds = (int)seconds;
-            timeFormat = string.Format("{0:00}:{1:00}", whole_minutes, whole_seconds);
-            timer.text = string.Empty + timeFormat;
+            timeFormat = string.Format("{0:00}:{1:00}", (int)(time / 60), (int)(time % 60));
+            timer.text = timeFormat;
 
             // While check stays true this repeats every frame once time runs out, until
             // TimeStopResume(false) is called.
@@ -71,12 +67,8 @@ public class TimeSystem : MonoBehaviour {
     {
         // This overwrites total_time with elapsed time, so it must run once and before MedalShow.
         total_time = total_time - time;
-        float min = (total_time / 60);
-        int whole_minutes = (int)min;
-        float sec = total_time % 60;
-        int whole_seconds = (int)sec;
-        timeFormat = string.Format("{0:00}:{1:00}", whole_minutes, whole_seconds);
-        game_over_time.text = string.Empty + timeFormat;
+        timeFormat = string.Format("{0:00}:{1:00}", (int)(total_time / 60), (int)(total_time % 60));
+        game_over_time.text = timeFormat;
 
         float best_time = DataStorage.instance.BestTime(DataStorage.instance.current_level);
 
@@ -111,10 +103,8 @@ public class TimeSystem : MonoBehaviour {
             medals = 2;
         }
 
-        // Update medals
-        int medal = DataStorage.instance.Medals(DataStorage.instance.current_level);
-        // The stored medal count only ever goes up.
-        if (medal < medals)
+        // Update medals; the stored medal count only ever goes up.
+        if (DataStorage.instance.Medals(DataStorage.instance.current_level) < medals)
         {
             DataStorage.instance.Medals(DataStorage.instance.current_level, medals);
         }
