@@ -21,12 +21,12 @@ public class SingleControl : MonoBehaviour
 
     // Field properties
     private GameObject player;
-    private GameObject bus_back;
+    private GameObject truck_back_part;
     private VehicleController vc;
     private RigidbodyPause rigid_body;
     private SteeringWheel steer_wheel;
 
-    // Vehcicle Control
+    // Vehicle Control
     private int input_choice;
     private int velocity;
     private int steer_value;
@@ -49,8 +49,8 @@ public class SingleControl : MonoBehaviour
         vc.enabled = true;
         rigid_body = player.GetComponent<RigidbodyPause>();
 
-        bus_back = GamePlayInfo.instance.truck_back_part;
-        bus_back.GetComponent<VehicleController>().enabled = true;
+        truck_back_part = GamePlayInfo.instance.truck_back_part;
+        truck_back_part.GetComponent<VehicleController>().enabled = true;
 
         // vehicle controls
         if (control_type == ControlType.Device_Control)
@@ -159,8 +159,8 @@ public class SingleControl : MonoBehaviour
             brake = value;
             stop = value;
         }
-        // PlayerManage must run first, because rigid_body and bus_back are assigned there.
+        // PlayerManage must run first, because rigid_body and truck_back_part are assigned there.
         rigid_body.pause = value;
-        bus_back.GetComponent<RigidbodyPause>().pause = value;
+        truck_back_part.GetComponent<RigidbodyPause>().pause = value;
     }
 }

@@ -7,7 +7,7 @@ public class SoundManager : MonoBehaviour
     /* 
      * 0 - Music Audio
      * 1 - Engine Sound
-     * 2 - Break Sound
+     * 2 - Brake Sound
     */
     public AudioSource[] audio_source;
 

@@ -81,15 +81,15 @@ public class TimeSystem : MonoBehaviour {
 
     public void MedalShow()
     {
-        float time = required_time[DataStorage.instance.current_level];
+        float required = required_time[DataStorage.instance.current_level];
         // Running over the required time earns one star; medals 0 to 2 stand for one to three
         // stars.
-        if (total_time > time)
+        if (total_time > required)
         {
             stars[0].SetActive(true);
             medals = 0;
         }
-        else if (total_time > time * 0.75)
+        else if (total_time > required * 0.75)
         {
             stars[0].SetActive(true);
             stars[1].SetActive(true);

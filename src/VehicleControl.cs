@@ -32,13 +32,13 @@ public class VehicleControl : MonoBehaviour {
             players[0].transform.rotation = free_mode_position.transform.GetChild(pos).rotation;
 
             // Randomly select/active a luggage in free roam mode
-            int rnd = Enum.GetValues(typeof(CarryLuggage)).Length; // enumeration total length
-            // getting rnd luggage index
-            pos = UnityEngine.Random.Range(0, rnd);
+            int luggage_count = Enum.GetValues(typeof(CarryLuggage)).Length; // enumeration total length
+            // getting random luggage index
+            pos = UnityEngine.Random.Range(0, luggage_count);
             // active random luggage
-            if(pos != 5)
+            if(pos != (int)CarryLuggage.None)
             {
-                // Index 5 turns on no luggage object but is still stored as current_luggage.
+                // None turns on no luggage object but is still stored as current_luggage.
                 GamePlayInfo.instance.truck_luggage[0].transform.GetChild(pos).gameObject.SetActive(true);
                 GamePlayInfo.instance.truck_luggage[1].transform.GetChild(pos).gameObject.SetActive(true);
             }
